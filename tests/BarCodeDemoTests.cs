@@ -137,6 +137,19 @@ namespace Tests {
         }
 
         [Fact]
+        public void DisplayOffCountsFramesButShowsNone() {
+            using (App app = Started(Ui.Square(200, 100, 0, 0, 10))) {
+                Ui.Get<ComboBox>(app, "DisplayOnCB").SelectedIndex = 2;
+                Button live = Ui.Get<Button>(app, "Live");
+                live.PerformClick();
+                Assert.True(Ui.Pump(5000, () => Ui.Get<TextBox>(app, "infobox").Text.StartsWith("Live: 200 x 100")));
+                Assert.Null(Ui.Get<BarCodeDemo.Screen>(app, "screen").cogDisplay.Image);
+                live.PerformClick();
+                app.Close();
+            }
+        }
+
+        [Fact]
         public void BarcodeShowsTheDecodedStringOrNoneForAnotherSymbology() {
             using (App app = Started(Barcode("CODE-128 TEST"))) {
                 Button barcode = Ui.Get<Button>(app, "barcodeButton");
@@ -145,6 +158,8 @@ namespace Tests {
                 Assert.True(Ui.Pump(5000, () => text.Text == "CODE-128 TEST"), text.Text);
                 barcode.PerformClick();
 
+                // with every frame decoded and shown
+                Ui.Get<ComboBox>(app, "DisplayOnCB").SelectedIndex = 1;
                 Ui.Get<ComboBox>(app, "comboBC").SelectedIndex = 1;
                 barcode.PerformClick();
                 Assert.True(Ui.Pump(5000, () => text.Text == "Found 0 barcodes"), text.Text);

@@ -101,7 +101,7 @@ namespace Tests {
                 run.PerformClick();
                 Assert.Equal("Run", run.Text);
                 Assert.True(form.camInfo.isStopped);
-                Assert.False(form.camInfo.workerThread.IsAlive && !form.camInfo.workerThread.Join(1000));
+                Assert.True(form.camInfo.workerThread.Join(1000));
             }
         }
 

@@ -126,8 +126,9 @@ namespace AForge.Video.Ximea {
             if (!acquiring) {
                 throw new ApplicationException("Error 45: Acquisition not started");
             }
-            DateTime due = nextFrameTime > DateTime.UtcNow ? nextFrameTime : DateTime.UtcNow;
-            double waitMS = (due - DateTime.UtcNow).TotalMilliseconds;
+            DateTime now = DateTime.UtcNow;
+            DateTime due = nextFrameTime > now ? nextFrameTime : now;
+            double waitMS = (due - now).TotalMilliseconds;
             if (waitMS > timeout) {
                 Thread.Sleep(timeout);
                 throw new ApplicationException("Error 10: Timeout");

@@ -26,22 +26,18 @@ namespace Cognex.VisionPro {
     }
 
     public interface ICogImage {
-        int Width { get; }
-        int Height { get; }
     }
 
     /// <summary>An 8-bit grey image, one byte a pixel, row after row.</summary>
     public class CogImage8Grey : ICogImage {
         internal readonly byte[] Pixels;
+        internal readonly int Width, Height;
 
         internal CogImage8Grey(byte[] pixels, int width, int height) {
             Pixels = pixels;
             Width = width;
             Height = height;
         }
-
-        public int Width { get; private set; }
-        public int Height { get; private set; }
 
         internal Bitmap ToBitmap() {
             return AForge.Imaging.Pixels.Grey8(Pixels, Width, Height);
