@@ -66,8 +66,9 @@ namespace Tests {
                 App app = new App();
                 Assert.Contains("No BarCodeVpp.vpp file found!", message);
                 Assert.False(Ui.Get<Button>(app, "Live").Enabled);
-                // Closing would call Shutdown on the job manager that was never loaded.
-                app.Dispose();
+                app.Show();
+                app.Close();
+                Assert.True(app.IsDisposed);
             }
         }
 
@@ -164,6 +165,20 @@ namespace Tests {
                 barcode.PerformClick();
                 Assert.True(Ui.Pump(5000, () => text.Text == "Found 0 barcodes"), text.Text);
                 barcode.PerformClick();
+                app.Close();
+            }
+        }
+
+        [Fact]
+        public void BarcodeWithEveryFrameShownDecodesAndStillStops() {
+            using (App app = Started(Barcode("CODE-128 TEST"))) {
+                Ui.Get<ComboBox>(app, "DisplayOnCB").SelectedIndex = 1;
+                Button barcode = Ui.Get<Button>(app, "barcodeButton");
+                TextBox text = Ui.Get<TextBox>(app, "bcBox");
+                barcode.PerformClick();
+                Assert.True(Ui.Pump(5000, () => text.Text == "CODE-128 TEST"), text.Text);
+                barcode.PerformClick();
+                Assert.Equal("Barcode", barcode.Text);
                 app.Close();
             }
         }

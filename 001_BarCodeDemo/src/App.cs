@@ -411,7 +411,8 @@ namespace BarCodeDemo
                 mcj.ImageAvailable -= new CogJob.CogImageAvailableEventHandler(ImageAvailable);
                 mJM.Stop();
             }
-            mJM.Shutdown();
+            if (mJM != null)
+                mJM.Shutdown();
             base.OnClosing(e);
         }
 

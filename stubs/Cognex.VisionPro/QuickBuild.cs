@@ -37,10 +37,9 @@ namespace Cognex.VisionPro.QuickBuild {
             return index < jobs.Count ? jobs[index] : null;
         }
 
-        /// <summary>ImageAvailable is raised through the caller's SynchronizationContext.</summary>
         public void RunContinuous() {
             foreach (CogJob job in jobs) {
-                job.Start(SynchronizationContext.Current);
+                job.Start();
             }
         }
 
@@ -94,13 +93,13 @@ namespace Cognex.VisionPro.QuickBuild {
             }
         }
 
-        internal void Start(SynchronizationContext context) {
+        internal void Start() {
             if (AcqFifo == null || worker != null) {
                 return;
             }
             running = true;
             AcqFifo.Start();
-            worker = new Thread(() => Acquire(context));
+            worker = new Thread(Acquire);
             worker.IsBackground = true;
             worker.Start();
         }
@@ -115,7 +114,8 @@ namespace Cognex.VisionPro.QuickBuild {
             AcqFifo.Stop();
         }
 
-        void Acquire(SynchronizationContext context) {
+        /// <summary>ImageAvailable is raised on this acquisition thread.</summary>
+        void Acquire() {
             while (running) {
                 ICogImage image = AcqFifo.Acquire();
                 if (image == null) {
@@ -127,18 +127,10 @@ namespace Cognex.VisionPro.QuickBuild {
                     }
                     images.Enqueue(image);
                 }
-                if (context != null) {
-                    context.Post(state => RaiseImageAvailable(), null);
-                } else {
-                    RaiseImageAvailable();
+                CogImageAvailableEventHandler handler = ImageAvailable;
+                if (handler != null && ImageQueueCount > 0) {
+                    handler(this, new CogJobActionEventArgs());
                 }
-            }
-        }
-
-        void RaiseImageAvailable() {
-            CogImageAvailableEventHandler handler = ImageAvailable;
-            if (handler != null && ImageQueueCount > 0) {
-                handler(this, new CogJobActionEventArgs());
             }
         }
     }
