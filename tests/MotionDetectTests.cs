@@ -9,7 +9,9 @@ using Xunit;
 
 namespace Tests {
     public class MotionDetectTests {
-        static MainForm Started(string folder) {
+        /// <summary>MainForm started with a camera on these frames.</summary>
+        static MainForm Started(params Bitmap[] frames) {
+            Ui.Frames(frames);
             MainForm form = new MainForm();
             form.Show();
             // the 500 ms poll, as the form's timer runs it
@@ -19,9 +21,8 @@ namespace Tests {
 
         [Fact]
         public void CameraFoundFillsTheFormAndEnablesTheControls() {
-            string folder = Ui.Frames(Ui.Square(64, 48, 0, 0, 8));
-            using (MainForm form = Started(folder)) {
-                Assert.Equal(Path.GetFileName(folder), Ui.Get<TextBox>(form, "text_Serial").Text);
+            using (MainForm form = Started(Ui.Square(64, 48, 0, 0, 8))) {
+                Assert.Equal(Path.GetFileName(Environment.GetEnvironmentVariable("XIMEA_FRAMES")), Ui.Get<TextBox>(form, "text_Serial").Text);
                 Assert.Equal("64", Ui.Get<TextBox>(form, "text_Width").Text);
                 Assert.Equal("48", Ui.Get<TextBox>(form, "text_Height").Text);
                 Assert.Equal("10 ms", Ui.Get<TextBox>(form, "text_exp").Text);
@@ -47,7 +48,7 @@ namespace Tests {
 
         [Fact]
         public void ExposureSliderSendsMicrosecondsAndNoLessThanTheCameraMinimum() {
-            using (MainForm form = Started(Ui.Frames(Ui.Square(64, 48, 0, 0, 8)))) {
+            using (MainForm form = Started(Ui.Square(64, 48, 0, 0, 8))) {
                 TrackBar exposure = Ui.Get<TrackBar>(form, "trackBar_exp");
                 exposure.Value = 25;
                 Assert.Equal("25 ms", Ui.Get<TextBox>(form, "text_exp").Text);
@@ -59,7 +60,7 @@ namespace Tests {
 
         [Fact]
         public void GainSliderMapsOntoTheCameraRange() {
-            using (MainForm form = Started(Ui.Frames(Ui.Square(64, 48, 0, 0, 8)))) {
+            using (MainForm form = Started(Ui.Square(64, 48, 0, 0, 8))) {
                 TrackBar gain = Ui.Get<TrackBar>(form, "trackBar_gain");
                 float min = form.myCam.GetParamFloat("gain:min"), max = form.myCam.GetParamFloat("gain:max");
                 // the start position maps back to 0 dB
@@ -74,7 +75,7 @@ namespace Tests {
 
         [Fact]
         public void DownsamplingReadsTheNewSizeBack() {
-            using (MainForm form = Started(Ui.Frames(Ui.Square(64, 48, 0, 0, 8)))) {
+            using (MainForm form = Started(Ui.Square(64, 48, 0, 0, 8))) {
                 Ui.Get<ComboBox>(form, "combo_dwnsmpl").SelectedIndex = 2;
                 Assert.Equal("16", Ui.Get<TextBox>(form, "text_Width").Text);
                 Assert.Equal("12", Ui.Get<TextBox>(form, "text_Height").Text);
@@ -89,7 +90,7 @@ namespace Tests {
             for (int i = 0; i < frames.Length; i++) {
                 frames[i] = Ui.Square(120, 90, 10 + i * 8, 10 + i * 8, 30);
             }
-            using (MainForm form = Started(Ui.Frames(frames))) {
+            using (MainForm form = Started(frames)) {
                 Ui.Get<ComboBox>(form, "combo_detect").SelectedIndex = 1;
                 Ui.Get<ComboBox>(form, "combo_process").SelectedIndex = 3;
                 MotionDetector detector = Ui.Get<MotionDetector>(form, "detector");
@@ -107,7 +108,7 @@ namespace Tests {
 
         [Fact]
         public void TwoFramesDifferenceReplacesBorderAndBlobProcessingWithAreaHighlighting() {
-            using (MainForm form = Started(Ui.Frames(Ui.Square(64, 48, 0, 0, 8)))) {
+            using (MainForm form = Started(Ui.Square(64, 48, 0, 0, 8))) {
                 ComboBox detect = Ui.Get<ComboBox>(form, "combo_detect"), process = Ui.Get<ComboBox>(form, "combo_process");
                 MotionDetector detector = Ui.Get<MotionDetector>(form, "detector");
                 foreach (int replaced in new[] { 2, 3 }) {

@@ -39,7 +39,7 @@ namespace Tests {
         }
 
         /// <summary>Saves the frames into a new folder and points the camera stand-ins at it.</summary>
-        public static string Frames(params Bitmap[] frames) {
+        public static void Frames(params Bitmap[] frames) {
             string folder = Path.Combine(Path.GetTempPath(), "frames-" + Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(folder);
             for (int i = 0; i < frames.Length; i++) {
@@ -47,7 +47,6 @@ namespace Tests {
                 frames[i].Dispose();
             }
             Environment.SetEnvironmentVariable("XIMEA_FRAMES", folder);
-            return folder;
         }
 
         /// <summary>A light frame with a dark square at (x, y).</summary>
