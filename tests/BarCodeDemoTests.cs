@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using System.Windows.Forms;
 using BarCodeDemo;
 using Cognex.VisionPro;
+using Cognex.VisionPro.Display;
 using Xunit;
 using ZXing;
 using ZXing.Common;
@@ -47,25 +48,18 @@ namespace Tests {
         }
 
         [Fact]
-        public void StartWithoutTheJobFileShowsTheMessageAndDisablesLive() {
+        public void StartWithoutTheJobFileShowsTheMessageAndDisablesWhatUsesTheJob() {
             Environment.CurrentDirectory = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString("N"))).FullName;
             Ui.Frames(Ui.Square(200, 100, 0, 0, 10));
             string message = null;
-            using (Timer closer = new Timer { Interval = 100 }) {
-                // App's MessageBox is modal: the timer ticks inside its loop and closes it.
-                closer.Tick += (sender, e) => {
-                    foreach (Form open in Application.OpenForms) {
-                        if (open.GetType().Name == "MessageBoxForm") {
-                            message = Ui.Get<string>(open, "msgbox_text");
-                            open.Close();
-                            return;
-                        }
-                    }
-                };
-                closer.Start();
+            using (Ui.MessageCloser(text => message = text)) {
                 App app = new App();
                 Assert.Contains("No BarCodeVpp.vpp file found!", message);
-                Assert.False(Ui.Get<Button>(app, "Live").Enabled);
+                // nothing that uses the job stays enabled
+                foreach (string name in new[] { "Live", "barcodeButton", "GPIO" }) {
+                    Assert.False(Ui.Get<Button>(app, name).Enabled, name);
+                }
+                Assert.False(Ui.Get<TextBox>(app, "timeoutbox").Enabled);
                 app.Show();
                 app.Close();
                 Assert.True(app.IsDisposed);
@@ -86,7 +80,7 @@ namespace Tests {
                 gain.Value = 125;
                 Ui.Raise(gain, "OnScroll");
                 Assert.Equal(12.5 + " dB", Ui.Get<TextBox>(app, "gainBox").Text);
-                Assert.Equal(12.5 + " dB", Camera.FrameGrabber.OwnedImagingDeviceAccess.GetFeature("gain"));
+                Assert.Equal(12.5.ToString(), Camera.FrameGrabber.OwnedImagingDeviceAccess.GetFeature("gain"));
                 app.Close();
             }
         }
@@ -94,7 +88,10 @@ namespace Tests {
         [Fact]
         public void DownsamplingChangeResetsTheRoiToTheNewFullSize() {
             using (App app = Started(Ui.Square(200, 100, 0, 0, 10))) {
-                Ui.Get<ComboBox>(app, "modescombo").SelectedIndex = 2;
+                ComboBox modes = Ui.Get<ComboBox>(app, "modescombo");
+                modes.SelectedIndex = 2;
+                // as typing into the box leaves it
+                modes.SelectedIndex = -1;
                 int x, y, width, height;
                 Camera.OwnedROIParams.GetROIXYWidthHeight(out x, out y, out width, out height);
                 Assert.Equal(new[] { 0, 0, 50, 25 }, new[] { x, y, width, height });
@@ -127,10 +124,14 @@ namespace Tests {
             using (App app = Started(Ui.Square(200, 100, 0, 0, 10))) {
                 Button live = Ui.Get<Button>(app, "Live");
                 TextBox info = Ui.Get<TextBox>(app, "infobox");
+                CogDisplay display = Ui.Get<BarCodeDemo.Screen>(app, "screen").cogDisplay;
+                bool offTheUiThread = false;
+                display.Invalidated += (sender, e) => offTheUiThread |= display.InvokeRequired;
                 live.PerformClick();
                 Assert.Equal("Stop", live.Text);
                 Assert.True(Ui.Pump(5000, () => Regex.IsMatch(info.Text, @"^Live: 200 x 100, fps: [1-9]\d*$")), info.Text);
-                Assert.NotNull(Ui.Get<BarCodeDemo.Screen>(app, "screen").cogDisplay.Image);
+                Assert.NotNull(display.Image);
+                Assert.False(offTheUiThread);
                 live.PerformClick();
                 Assert.Equal("Live", live.Text);
                 app.Close();

@@ -47,6 +47,23 @@ namespace Tests {
         }
 
         [Fact]
+        public void CameraThatFailsToOpenShowsTheErrorAndIsOpenedOnceItWorks() {
+            Ui.Frames(Ui.Square(64, 48, 0, 0, 8));
+            string frame = Path.Combine(Environment.GetEnvironmentVariable("XIMEA_FRAMES"), "frame0.png");
+            byte[] readable = File.ReadAllBytes(frame);
+            File.WriteAllText(frame, "");
+            string message = null;
+            // the camera works again once its error has been shown
+            using (Ui.MessageCloser(text => { message = text; File.WriteAllBytes(frame, readable); }))
+            using (MainForm form = new MainForm()) {
+                form.Show();
+                Assert.True(Ui.Pump(3000, () => Ui.Get<Button>(form, "button_run").Enabled));
+                Assert.Contains("Frame unreadable", message);
+                Assert.Equal(4, Ui.Get<ComboBox>(form, "combo_detect").Items.Count);
+            }
+        }
+
+        [Fact]
         public void ExposureSliderSendsMicrosecondsAndNoLessThanTheCameraMinimum() {
             using (MainForm form = Started(Ui.Square(64, 48, 0, 0, 8))) {
                 TrackBar exposure = Ui.Get<TrackBar>(form, "trackBar_exp");
@@ -91,6 +108,8 @@ namespace Tests {
                 frames[i] = Ui.Square(120, 90, 10 + i * 8, 10 + i * 8, 30);
             }
             using (MainForm form = Started(frames)) {
+                // a camera that gives 8-bit frames
+                form.myCam.SetParam("imgdataformat", 0);
                 Ui.Get<ComboBox>(form, "combo_detect").SelectedIndex = 1;
                 Ui.Get<ComboBox>(form, "combo_process").SelectedIndex = 3;
                 MotionDetector detector = Ui.Get<MotionDetector>(form, "detector");
@@ -102,6 +121,19 @@ namespace Tests {
                 run.PerformClick();
                 Assert.Equal("Run", run.Text);
                 Assert.True(form.camInfo.isStopped);
+                Assert.True(form.camInfo.workerThread.Join(1000));
+                // the last frame was released
+                Assert.Throws<ArgumentException>(() => form.camInfo.image.Width);
+            }
+        }
+
+        [Fact]
+        public void CameraErrorDuringRunEndsTheRun() {
+            using (MainForm form = Started(Ui.Square(64, 48, 0, 0, 8))) {
+                File.WriteAllText(Path.Combine(Environment.GetEnvironmentVariable("XIMEA_FRAMES"), "frame0.png"), "");
+                Button run = Ui.Get<Button>(form, "button_run");
+                run.PerformClick();
+                Assert.True(Ui.Pump(3000, () => run.Text == "Run"));
                 Assert.True(form.camInfo.workerThread.Join(1000));
             }
         }

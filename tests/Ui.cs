@@ -38,6 +38,23 @@ namespace Tests {
             return false;
         }
 
+        /// <summary>A started timer that closes each message box as it opens and hands on its text.</summary>
+        public static System.Windows.Forms.Timer MessageCloser(Action<string> read) {
+            System.Windows.Forms.Timer closer = new System.Windows.Forms.Timer { Interval = 100 };
+            // A MessageBox is modal: the timer ticks inside its loop and closes it.
+            closer.Tick += (sender, e) => {
+                foreach (Form open in Application.OpenForms) {
+                    if (open.GetType().Name == "MessageBoxForm") {
+                        read(Get<string>(open, "msgbox_text"));
+                        open.Close();
+                        return;
+                    }
+                }
+            };
+            closer.Start();
+            return closer;
+        }
+
         /// <summary>Saves the frames into a new folder and points the camera stand-ins at it.</summary>
         public static void Frames(params Bitmap[] frames) {
             string folder = Path.Combine(Path.GetTempPath(), "frames-" + Guid.NewGuid().ToString("N"));

@@ -442,7 +442,7 @@ namespace BarCodeDemo
                 // Entries are microseconds, growing by about 9.85% per step after the fixed 0 and
                 // 10. For example, entry 2 is (int)(9.99999643 × 1.09854115) + 1 = 11, and entry 3
                 // is (int)12.068 + 1 = 13. expBar stops at 124, so scrolling uses entries 0 to
-                // 124, which run from 0 to roughly 0.1 s.
+                // 124, which run from 0 to roughly 1 s.
                 for (i = 2; i < 256; i++)
                 {
                     tmp = tmp * 1.09854115; //us.
@@ -450,11 +450,11 @@ namespace BarCodeDemo
                 }
 
                 i = 0;
-                while (i <= 255)
+                while (i < expBar.Maximum)
                 {
                     // Exposure is in milliseconds and the table is in microseconds, hence the
                     // division by 1000. The search takes the first entry at or above the current
-                    // exposure.
+                    // exposure, or the bar's last entry for a longer one.
                     if (mcj.AcqFifo.OwnedExposureParams.Exposure <= (double)ExposureLUT[i]/1000.0)
                         break;
                     i++; 
@@ -556,6 +556,9 @@ namespace BarCodeDemo
             {
                 MessageBox.Show("The following error has occured:\n" + ce.Message);
                 Live.Enabled = false;
+                barcodeButton.Enabled = false;
+                GPIO.Enabled = false;
+                timeoutbox.Enabled = false;
             }
 
         }
@@ -586,13 +589,16 @@ namespace BarCodeDemo
         void gainBar_Scroll(object sender, EventArgs e)
         {
             // The bar runs 0 to 200, giving 0.0 to 20.0 dB in 0.1 dB steps; for example, 125
-            // becomes "12.5 dB". The text sent to the device includes the " dB" suffix.
+            // becomes "12.5 dB". The device gets the number alone.
             gainBox.Text = (gainBar.Value/10.0) + " dB";
-            mcj.AcqFifo.FrameGrabber.OwnedImagingDeviceAccess.SetFeature("gain", gainBox.Text);
+            mcj.AcqFifo.FrameGrabber.OwnedImagingDeviceAccess.SetFeature("gain", (gainBar.Value/10.0).ToString());
         }
 
         void modescombo_Changed(object sender, EventArgs e)
         {
+            // Text typed into the box selects no mode.
+            if (modescombo.SelectedIndex < 0)
+                return;
             // Changing downsampling changes the maximum image size, so the ROI is reset to the
             // full new size.
             mcj.AcqFifo.FrameGrabber.OwnedImagingDeviceAccess.SetFeature("downsampling", dwnList[modescombo.SelectedIndex]);
@@ -765,6 +771,13 @@ namespace BarCodeDemo
 
         void ImageAvailable(Object sender, CogJobActionEventArgs e)
         {
+            // The job raises this on its acquisition thread; the display and the frame counters
+            // belong to the UI thread, so the call is passed there.
+            if (InvokeRequired)
+            {
+                Invoke(new CogJob.CogImageAvailableEventHandler(ImageAvailable), new object[] { sender, e });
+                return;
+            }
             // Images raised after a stop are ignored.
             if (bRun == false)
                 return;
@@ -794,7 +807,7 @@ namespace BarCodeDemo
                         mBarcodeTool.InputImage = img;
                         mBarcodeTool.Run();
                         AddGraphicsContent(screen.cogDisplay, mBarcodeTool.CreateLastRunRecord());
-                        if ((mBarcodeTool.RunStatus.Result == CogToolResultConstants.Error) || (mBarcodeTool.Results == null))
+                        if ((mBarcodeTool.RunStatus.Result == CogToolResultConstants.Error) || (mBarcodeTool.Results == null) || (mBarcodeTool.Results.Count == 0))
                         {
                             bc_text = "Found 0 barcodes";
                         }
@@ -832,7 +845,7 @@ namespace BarCodeDemo
                             mBarcodeTool.Run();
                             AddGraphicsContent(screen.cogDisplay, mBarcodeTool.CreateLastRunRecord());
 
-                            if ((mBarcodeTool.RunStatus.Result == CogToolResultConstants.Error) || (mBarcodeTool.Results == null))
+                            if ((mBarcodeTool.RunStatus.Result == CogToolResultConstants.Error) || (mBarcodeTool.Results == null) || (mBarcodeTool.Results.Count == 0))
                             {
                                 bc_text = "Found 0 barcodes";
                             }

@@ -84,9 +84,9 @@ namespace motionDetect {
                 } catch (System.ApplicationException eCam_1) {
                     showErrDialog(eCam_1.Message);
                     initTimer.Start( );
-                } finally {
-                    initializeGui();
+                    return;
                 }
+                initializeGui();
             }
         }
 
@@ -374,11 +374,13 @@ namespace motionDetect {
                 }
                 catch (System.ApplicationException e) {
                     // A timeout is recognised by its exact message text; it skips the frame and
-                    // rechecks isRunning, so Stop takes effect within one timeout period.
+                    // rechecks isRunning, so Stop takes effect within one timeout period. Any other
+                    // error ends the loop and has the UI thread press Stop, which waits for it.
                     if (e.Message == "Error 10: Timeout") {
                         continue;
                     }
-                    button_run_Click(null, null);
+                    BeginInvoke(new EventHandler(button_run_Click), null, EventArgs.Empty);
+                    break;
                 }
                 
                 
@@ -387,7 +389,7 @@ namespace motionDetect {
 
                 // process frames
                 if (camInfo.image.PixelFormat ==  PixelFormat.Format8bppIndexed) {
-                    // Indexed 8-bit frames are processed and drawn through a 24bpp copy, which is
+                    // Indexed 8-bit frames are processed and drawn through a 24bpp copy; both are
                     // disposed after drawing.
                     Bitmap tmpImg =  AForge.Imaging.Image.Clone(camInfo.image, PixelFormat.Format24bppRgb)  ;
                     // The processing algorithm may draw onto the frame it receives, so in both
@@ -395,6 +397,7 @@ namespace motionDetect {
                     motionValue = detector.ProcessFrame(tmpImg);
                     g.DrawImage(tmpImg, displayRect);
                     tmpImg.Dispose();
+                    camInfo.image.Dispose();
                 } else {
                     motionValue = detector.ProcessFrame(camInfo.image);
                     g.DrawImage(camInfo.image, displayRect);
@@ -423,7 +426,8 @@ namespace motionDetect {
 
                 // Redrawn every frame because each new image covers the previous text; the string
                 // stays empty during the first second.
-                g.DrawString(fpsStr, new Font("Arial",  15), Brushes.White,  new System.Drawing.Point( 250, 10 ) );
+                using (Font font = new Font("Arial",  15))
+                    g.DrawString(fpsStr, font, Brushes.White,  new System.Drawing.Point( 250, 10 ) );
                 
             }
             g.Dispose();

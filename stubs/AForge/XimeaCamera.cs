@@ -41,7 +41,7 @@ namespace AForge.Video.Ximea {
             if (deviceID != 0 || files.Length == 0) {
                 throw new ApplicationException("Error 57: No device found");
             }
-            using (Bitmap first = new Bitmap(files[0])) {
+            using (Bitmap first = Load(files[0])) {
                 fullSize = first.Size;
             }
             frames = files;
@@ -139,7 +139,7 @@ namespace AForge.Video.Ximea {
             string file = files[nextFrame];
             nextFrame = (nextFrame + 1) % files.Length;
             Bitmap frame = new Bitmap(GetParamInt("width"), GetParamInt("height"), PixelFormat.Format24bppRgb);
-            using (Bitmap source = new Bitmap(file))
+            using (Bitmap source = Load(file))
             using (Graphics g = Graphics.FromImage(frame)) {
                 g.DrawImage(source, 0, 0, frame.Width, frame.Height);
             }
@@ -148,6 +148,15 @@ namespace AForge.Video.Ximea {
             }
             using (frame) {
                 return AForge.Imaging.Pixels.Grey8(AForge.Imaging.Pixels.Grey(frame), frame.Width, frame.Height);
+            }
+        }
+
+        /// <summary>An unreadable frame file is a camera error.</summary>
+        static Bitmap Load(string file) {
+            try {
+                return new Bitmap(file);
+            } catch (ArgumentException) {
+                throw new ApplicationException("Error 13: Frame unreadable " + Path.GetFileName(file));
             }
         }
 

@@ -117,7 +117,7 @@ namespace Cognex.VisionPro.Barcode {
         public CogBarcodeLastRunRecordDiagConstants LastRunRecordDiagEnable { get; set; }
         public ICogImage InputImage { get; set; }
         public CogRunStatus RunStatus { get; private set; }
-        /// <summary>Null when the last run decoded nothing.</summary>
+        /// <summary>Null before a run and after a failed one; empty when the run decoded nothing.</summary>
         public List<CogBarcodeResult> Results { get; private set; }
 
         public void Run() {
@@ -132,13 +132,12 @@ namespace Cognex.VisionPro.Barcode {
                     reader.Options.TryHarder = true;
                     found = reader.DecodeMultiple(image.Pixels, image.Width, image.Height, RGBLuminanceSource.BitmapFormat.Gray8);
                 }
-                if (found != null) {
-                    Results = new List<CogBarcodeResult>();
-                    for (int i = 0; i < found.Length && i < RunParams.NumToFind; i++) {
-                        Results.Add(ToResult(found[i]));
-                    }
+                List<CogBarcodeResult> results = new List<CogBarcodeResult>();
+                for (int i = 0; found != null && i < found.Length && i < RunParams.NumToFind; i++) {
+                    results.Add(ToResult(found[i]));
                 }
-                RunStatus.Result = Results != null ? CogToolResultConstants.Accept : CogToolResultConstants.Reject;
+                Results = results;
+                RunStatus.Result = results.Count > 0 ? CogToolResultConstants.Accept : CogToolResultConstants.Reject;
             } catch (Exception) {
                 RunStatus.Result = CogToolResultConstants.Error;
             }

@@ -16,7 +16,6 @@ namespace Cognex.VisionPro.Display {
             InteractiveGraphics = new CogInteractiveGraphicsContainer(this);
         }
 
-        /// <summary>Settable from any thread.</summary>
         public ICogImage Image {
             get { return image; }
             set {
@@ -35,9 +34,7 @@ namespace Cognex.VisionPro.Display {
         }
 
         internal void Redraw() {
-            if (IsHandleCreated) {
-                BeginInvoke((Action)Invalidate);
-            }
+            Invalidate();
         }
 
         protected override void OnPaint(PaintEventArgs e) {

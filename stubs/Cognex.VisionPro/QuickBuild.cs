@@ -62,8 +62,7 @@ namespace Cognex.VisionPro.QuickBuild {
     public class CogJob {
         const int ImageQueueSize = 16;
         readonly Queue<ICogImage> images = new Queue<ICogImage>();
-        Thread worker;
-        volatile bool running;
+        volatile Thread worker;
 
         public delegate void CogImageAvailableEventHandler(object sender, CogJobActionEventArgs e);
 
@@ -97,26 +96,24 @@ namespace Cognex.VisionPro.QuickBuild {
             if (AcqFifo == null || worker != null) {
                 return;
             }
-            running = true;
             AcqFifo.Start();
             worker = new Thread(Acquire);
             worker.IsBackground = true;
             worker.Start();
         }
 
+        /// <summary>Returns at once; the acquisition thread ends after the image it is on.</summary>
         internal void Stop() {
             if (worker == null) {
                 return;
             }
-            running = false;
-            worker.Join();
             worker = null;
             AcqFifo.Stop();
         }
 
         /// <summary>ImageAvailable is raised on this acquisition thread.</summary>
         void Acquire() {
-            while (running) {
+            while (worker == Thread.CurrentThread) {
                 ICogImage image = AcqFifo.Acquire();
                 if (image == null) {
                     continue;
