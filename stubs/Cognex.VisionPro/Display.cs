@@ -20,7 +20,7 @@ namespace Cognex.VisionPro.Display {
             get { return image; }
             set {
                 image = value;
-                Redraw();
+                Invalidate();
             }
         }
 
@@ -30,10 +30,6 @@ namespace Cognex.VisionPro.Display {
 
         /// <summary>The stand-in always fits the image to the control.</summary>
         public void Fit(bool includeGraphics) {
-            Redraw();
-        }
-
-        internal void Redraw() {
             Invalidate();
         }
 
@@ -69,7 +65,7 @@ namespace Cognex.VisionPro.Display {
                     graphics.Add(graphic);
                 }
             }
-            display.Redraw();
+            display.Invalidate();
         }
 
         public void AddList(CogGraphicInteractiveCollection list, string groupName, bool checkForDuplicates) {
@@ -82,7 +78,7 @@ namespace Cognex.VisionPro.Display {
             lock (graphics) {
                 graphics.Clear();
             }
-            display.Redraw();
+            display.Invalidate();
         }
 
         internal ICogGraphicInteractive[] Graphics() {
