@@ -358,7 +358,7 @@ namespace BarCodeDemo
             this.timeoutbox.Size = new System.Drawing.Size(66, 20);
             this.timeoutbox.TabIndex = 12;
             this.timeoutbox.TextAlign = System.Windows.Forms.HorizontalAlignment.Center;
-            this.timeoutbox.TextChanged += new System.EventHandler(this.s_TextChanged);
+            this.timeoutbox.TextChanged += new System.EventHandler(this.timeoutbox_TextChanged);
             // 
             // App
             // 
@@ -523,7 +523,7 @@ namespace BarCodeDemo
                 triggerCB.TextChanged += new EventHandler(triggerCB_Changed);
 
                 timeoutbox.Text = "2000";
-                // Assigning timeoutbox.Text already ran s_TextChanged, which sends the same value.
+                // Assigning timeoutbox.Text already ran timeoutbox_TextChanged, which sends the same value.
                 mcj.AcqFifo.FrameGrabber.OwnedImagingDeviceAccess.SetFeature("capture_timeout", timeoutbox.Text);
                 
                 mBarcodeTool = new CogBarcodeTool();
@@ -970,7 +970,7 @@ namespace BarCodeDemo
             gpio.Show(this);
         }
 
-        private void s_TextChanged(object sender, EventArgs e)
+        private void timeoutbox_TextChanged(object sender, EventArgs e)
         {
           int val;
           // Non-numeric text is ignored, and the device keeps the last accepted timeout.
