@@ -455,7 +455,7 @@ namespace BarCodeDemo
                     // Exposure is in milliseconds and the table is in microseconds, hence the
                     // division by 1000. The search takes the first entry at or above the current
                     // exposure, or the bar's last entry for a longer one.
-                    if (mcj.AcqFifo.OwnedExposureParams.Exposure <= (double)ExposureLUT[i]/1000.0)
+                    if (mcj.AcqFifo.OwnedExposureParams.Exposure <= ExposureLUT[i]/1000.0)
                         break;
                     i++; 
                 }
@@ -486,7 +486,7 @@ namespace BarCodeDemo
                     }
                     if (succeed == true)
                     {
-                        dwnList[j] = i.ToString(); ; j++;
+                        dwnList[j] = i.ToString(); j++;
                         width = mcj.AcqFifo.FrameGrabber.OwnedImagingDeviceAccess.GetFeature("width:max");
                         height = mcj.AcqFifo.FrameGrabber.OwnedImagingDeviceAccess.GetFeature("height:max"); 
                         dwn = String.Format("{0}x{1} ({2}x{3})", i, i, width, height);
@@ -582,7 +582,7 @@ namespace BarCodeDemo
         {
             // Converts the table's microseconds to milliseconds; for example, entry 2 gives 0.011
             // ms.
-            mcj.AcqFifo.OwnedExposureParams.Exposure = ExposureLUT[(int)expBar.Value]/ 1000.0;
+            mcj.AcqFifo.OwnedExposureParams.Exposure = ExposureLUT[expBar.Value]/ 1000.0;
             SetExp();
         }
 
@@ -829,7 +829,7 @@ namespace BarCodeDemo
                         }
                     }
 
-                    screen.cogDisplay.Image = img as ICogImage;
+                    screen.cogDisplay.Image = img;
                 }
                 else if (draw_image == 0)
                 {
@@ -864,7 +864,7 @@ namespace BarCodeDemo
                                 }
                             }
                         }
-                        screen.cogDisplay.Image = img as ICogImage;
+                        screen.cogDisplay.Image = img;
                     }
                 }
             }

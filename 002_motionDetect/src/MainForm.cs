@@ -193,7 +193,7 @@ namespace motionDetect {
             // Slider position that maps back to 0 dB when gainMin is zero or negative. Example:
             // gainMin -4, gainMax 12 gives 4 * 2048 / 16 = 512. Assigning a new Value raises
             // ValueChanged, which writes that gain to the camera.
-            currGain = (int)(Math.Abs(camInfo.gainMin) * (2048.0f/(float)(camInfo.gainMax - camInfo.gainMin)));
+            currGain = (int)(Math.Abs(camInfo.gainMin) * (2048.0f/(camInfo.gainMax - camInfo.gainMin)));
             trackBar_gain.Value = currGain;
 
             // motion detection
